@@ -114,7 +114,8 @@ namespace StartupTools.Tests
 			Directory.CreateDirectory(Path.GetDirectoryName(RegFile("Saved Addin")));
 			File.WriteAllText(RegFile("Saved Addin"), "<RegistrationData Software=\"Saved Addin\" Submitted=\"False\"><Field Name=\"First Name\" Value=\"Grace\" /><Field Name=\"Team\" Value=\"Navy\" /></RegistrationData>");
 			Assert.True(new StartupToolsConnector(Software("Saved Addin")).HasRegistered);
-			Assert.Equal(new[] { "Grace", "Navy" }, new[] { Posted("Saved Addin")["FirstName"], Posted("Saved Addin")["Team"] });
+			var posted = Posted("Saved Addin");
+			Assert.Equal(new[] { "Grace", "Navy" }, new[] { posted["FirstName"], posted["Team"] });
 			Assert.Contains("Submitted=\"True\"", File.ReadAllText(RegFile("Saved Addin")));
 
 			// A file that can't be read doesn't ask the user again
