@@ -38,7 +38,12 @@ namespace DORRENO.Common.CALTANOR.StartupTools.Updates
 		{
 			try
 			{
-				Process.Start(myVM.DownloadURL);
+				// Only hand a web address to the shell
+				Uri uri = new Uri(myVM.DownloadURL);
+				if (uri.Scheme != Uri.UriSchemeHttp && uri.Scheme != Uri.UriSchemeHttps)
+					throw new UriFormatException();
+
+				Process.Start(uri.AbsoluteUri);
 			}
 			catch
 			{
@@ -56,6 +61,10 @@ namespace DORRENO.Common.CALTANOR.StartupTools.Updates
 		{
 			try
 			{
+				// Only hand a web address to the shell
+				if (e.Uri.Scheme != Uri.UriSchemeHttp && e.Uri.Scheme != Uri.UriSchemeHttps)
+					throw new UriFormatException();
+
 				Process.Start(e.Uri.AbsoluteUri);
 			}
 			catch
