@@ -1,4 +1,5 @@
 using System;
+using System.Collections.ObjectModel;
 using System.Diagnostics;
 
 namespace DORRENO.Common.CALTANOR.StartupTools.Updates
@@ -91,13 +92,13 @@ namespace DORRENO.Common.CALTANOR.StartupTools.Updates
 		/// <value>
 		/// The updates.
 		/// </value>
-		public System.Collections.ObjectModel.ObservableCollection<UpdateItem> Updates { get; set; }
+		public ObservableCollection<UpdateItem> Updates { get; set; }
 		#endregion Public Properties
 
 		#region Constructor
 		public BuildVM()
 		{
-			Updates = new System.Collections.ObjectModel.ObservableCollection<UpdateItem>();
+			Updates = new ObservableCollection<UpdateItem>();
 		}
 		#endregion Constructor
 	}
