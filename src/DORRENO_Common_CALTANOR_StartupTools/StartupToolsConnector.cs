@@ -42,7 +42,7 @@ namespace DORRENO.Common.CALTANOR.StartupTools
 		}
 
 		/// <summary>
-		/// Gets updats view model
+		/// Gets updates view model
 		/// </summary>
 		internal UpdateDialogVM Update { get { return _update ?? (_update = new UpdateDialogVM(_software)); } }
 
@@ -100,7 +100,7 @@ namespace DORRENO.Common.CALTANOR.StartupTools
 		/// </summary>
 		public void ShowAboutDialog()
 		{
-			// Build thje view model
+			// Build the view model
 			AboutVM vm = new AboutVM(_software);
 
 			// Show the about dialog
